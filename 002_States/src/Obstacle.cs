@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour beyond caching its Rigidbody in Awake.
+/// </summary>
+public class Obstacle : MonoBehaviour {
+    private Rigidbody rgb;
+    //是否可以爆破
+    public bool CanExplosion;
+    void Awake()
+    {
+        rgb = GetComponent<Rigidbody>();
+    }
+}
