@@ -102,6 +102,7 @@ public class Line
             // it can replace it.
             if (Vector3.Dot(NodeList[tMinNodeIndex] - CurPos, NodeList[i] - CurPos) > 0 && Vector3.Distance(CurPos, NodeList[i]) < tMaxDistance)
             {
+                tMaxDistance = Vector3.Distance(CurPos, NodeList[i]);
                 result = i;
             }
         }

@@ -78,15 +78,12 @@ namespace States
 			enemy = null;
 			Plane[] planes = GeometryUtility.CalculateFrustumPlanes(FPSCamera);  
 			foreach (var obj in enemies) {
+				obj._status.isvisible = false;
 				if (GeometryUtility.TestPlanesAABB(planes, obj.GetComponentInChildren<Renderer> ().bounds)) {
 					if (Vector3.Distance (obj.transform.position, player.transform.position) < minDistance) {
 						minDistance = Vector3.Distance (obj.transform.position, player.transform.position);
 						enemy = obj;
 					}
-					// Every on-screen enemy is cleared; only the nearest is flagged below, and
-					// off-screen ones keep their previous flag.
-					obj._status.isvisible = false;
-
 				}
 			}
 			if (enemy != null) {

@@ -402,14 +402,12 @@ namespace States
             {
                 UpdateAttack();
             };
-            // Only TargetDead is attached to the Attack state itself. GameWin and GameOver are
-            // added to whatever state is current while this builder runs.
             action = new StateWithEventMap.StateAction(TargetDead);
             _state.addAction(EventType.TargetDead, action);
             action = new StateWithEventMap.StateAction(GameWin);
-            _fsm._curState.addAction(EventType.GameWin, action);
+            _state.addAction(EventType.GameWin, action);
             action = new StateWithEventMap.StateAction(GameOver);
-            _fsm._curState.addAction(EventType.GameOver, action);
+            _state.addAction(EventType.GameOver, action);
             return _state;
         }
 
@@ -486,7 +484,7 @@ namespace States
         protected BaseState BehitedState()
         {
             StateWithEventMap _state = new StateWithEventMap();
-            _state.name = "BeHited";
+            _state.name = "Behited";
             _state.onStart += () =>
             {
                 StartBehited();

@@ -5,6 +5,12 @@ namespace States
     {
         protected Vector3 _target;
         protected Vector3[] path;
+        protected override void Awake()
+        {
+            base.Awake();
+            AddStates();
+        }
+
         /// <summary>
         /// _thinkTime counts down once per update. At zero, Idle moves to Walk.
         /// </summary>
@@ -43,6 +49,14 @@ namespace States
                 _fsm.TranslateState("Chat");
             }
             _thinkTime--;
+        }
+
+        protected override void AddStates()
+        {
+            _fsm.AddState("Idle", IdleState());
+            _fsm.AddState("Walk", WalkState());
+            _fsm.AddState("Chat", ChatState());
+            base.AddStates();
         }
     }
 }

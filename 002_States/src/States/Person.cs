@@ -346,8 +346,8 @@ namespace States
             return tempState;
         }
         /// <summary>
-        /// Fires every 10 frames at the last listed enemy within _fireRange. That is the last one
-        /// found, not the nearest. With _hitRate 60, Range(0,100) &lt; 60 hits 60 times in 100.
+        /// Fires every 10 frames at the nearest listed enemy within _fireRange. With _hitRate 60,
+        /// Range(0,100) &lt; 60 hits 60 times in 100.
         /// </summary>
         protected virtual void UpdateFightback()
         { 
@@ -358,7 +358,10 @@ namespace States
                 foreach(var t in _enemies)
                 {
                     if (Vector3.Distance(t.transform.position, transform.position) < dis)
+                    {
+                        dis = Vector3.Distance(t.transform.position, transform.position);
                         target=t;
+                    }
                 }
                 if (UnityEngine.Random.Range(0, 100) < _status._hitRate && target!=null)
                 {

@@ -1,0 +1,18 @@
+namespace States
+{
+    public enum EventType
+    {
+        None,
+        EnemyBeHited,
+        TargetDisappear,
+        EnemyCall,
+        PlayerShoot,
+        TargetDead,
+        GameWin,
+        GameOver,
+        EnemyCome,
+        PersonShout,
+        EnemyTransferTarget,
+        EnemyDie
+    }
+}

@@ -1,0 +1,9 @@
+namespace States
+{
+    public enum WalkType
+    {
+        None,
+        Patrol,
+        Wander
+    }
+}

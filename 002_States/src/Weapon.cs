@@ -1,0 +1,7 @@
+/// <summary>
+/// The weapon in use; zoom is its strongest scope magnification.
+/// </summary>
+public class Weapon
+{
+	public int zoom = 8;
+}

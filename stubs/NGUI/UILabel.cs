@@ -1,0 +1,7 @@
+// Stand-in for the NGUI UI kit's label: only the members the game calls.
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
+{
+	public string text;
+}
