@@ -236,7 +236,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     object v = f.GetValue(from);
                     object mapped;
