@@ -123,19 +123,20 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null)
+                // An Awake may switch the object again; the rest then waits for that.
+                if (mb == null || activeInHierarchy != on)
                     continue;
                 if (on && !mb.awoken)
                 {
                     mb.awoken = true;
                     mb.Call("Awake");
                 }
-                if (mb.enabled && !mb.destroyed)
+                if (mb.enabled && !mb.destroyed && activeInHierarchy == on)
                     mb.Call(on ? "OnEnable" : "OnDisable");
             }
             foreach (Transform child in transform.children.ToArray())
             {
-                if (child.gameObject._activeSelf)
+                if (child.gameObject._activeSelf && activeInHierarchy == on)
                     child.gameObject.Activate(on);
             }
         }
@@ -155,7 +156,7 @@ namespace UnityEngine
                 MonoBehaviour mb = (MonoBehaviour)c;
                 mb.awoken = true;
                 mb.Call("Awake");
-                if (mb.enabled)
+                if (mb.enabled && activeInHierarchy)
                     mb.Call("OnEnable");
             }
             return c;
