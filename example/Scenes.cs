@@ -205,7 +205,7 @@ public static class Scenes
         tip._levelNameLbl = Make<UILabel>("Name", tip.gameObject);
         tip._levelContentLbl = Make<UILabel>("Content", tip.gameObject);
         tip._levelScoreLbl = Make<UILabel>("Score", tip.gameObject);
-        tip._levelDescribe = Make<UILabel>("Describe", Hidden("DescribeRow", tip.gameObject));
+        tip._levelDescribe = Hidden("Describe", tip.gameObject).AddComponent<UILabel>();
         Wake();
         return game;
     }

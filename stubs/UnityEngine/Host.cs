@@ -183,8 +183,8 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        // Copies the hierarchy and every component field by field, pointing references inside the
-        // copy at the copy; the clone is active and its scripts wake.
+        // Copies the hierarchy and the serialized (public) fields of every component, pointing
+        // references inside the copy at the copy; the clone is active and its scripts wake.
         internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
@@ -232,19 +232,18 @@ namespace UnityEngine
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false))
-                        continue;
-                    object v = f.GetValue(from);
-                    object mapped;
-                    if (v != null && map.TryGetValue(v, out mapped))
-                        v = mapped;
-                    f.SetValue(to, v);
-                }
+                if (f.IsDefined(typeof(NonSerializedAttribute), false))
+                    continue;
+                object v = f.GetValue(from);
+                object mapped;
+                if (v != null && map.TryGetValue(v, out mapped))
+                    v = mapped;
+                f.SetValue(to, v);
             }
+            if (from is Behaviour)
+                ((Behaviour)to).enabled = ((Behaviour)from).enabled;
         }
     }
 
