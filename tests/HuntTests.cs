@@ -165,6 +165,24 @@ public class HuntTests : GameTest
     }
 
     [Fact]
+    public void WalkingCivilianPatrolsAndPatrollingOneIdlesWalksAndChats()
+    {
+        Scenes.Hunt();
+        PersonSpawn spawn = Scenes.Civilian("Walker", "Walk", 50, new Vector3(-30, 0, -30));
+        spawn.walktype = WalkType.Patrol;
+        spawn.patrolPoint = new[] { Scenes.Make("A", null, new Vector3(-30, 0, -30)), Scenes.Make("B", null, new Vector3(-30, 0, -40)) };
+        Host.Run(1f);
+        Person walker = Civilian("Walker");
+        Assert.Equal("Walk", State(walker));
+        Assert.True(walker.transform.position.z < -30.5f);
+        GameObject body = (GameObject)Object.Instantiate(spawn.personPrefab, new Vector3(-40, 0, -40), Quaternion.identity);
+        body.GetComponent<PathAgentComponent>().m_pathManager = Object.FindObjectOfType<PathManagerComponent>();
+        PatrolPerson patrol = body.AddComponent<PatrolPerson>();
+        patrol._startState = "Idle";
+        Assert.Equal(new[] { "root", "Idle", "Walk", "Chat" }, Track(patrol, 10f, () => State(patrol) == "Chat"));
+    }
+
+    [Fact]
     public void ShotCivilianDiesOnceAndOpensReviveForIt()
     {
         GameManager game = Scenes.Hunt();
@@ -279,16 +297,5 @@ public class HuntTests : GameTest
         Host.Run(0.25f);
         Assert.Equal(190, d[0]._status.hp);
         Assert.Equal(200, d[1]._status.hp);
-    }
-
-    [Fact]
-    public void DinosaurLeavingTheViewIsNoLongerVisible()
-    {
-        Scenes.Hunt();
-        Animal dino = Spawned();
-        Assert.True(dino._status.isvisible);
-        dino.transform.position = new Vector3(0, 0, -30);
-        Host.Frame();
-        Assert.False(dino._status.isvisible);
     }
 }

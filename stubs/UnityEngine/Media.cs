@@ -100,7 +100,6 @@ namespace UnityEngine
     {
         public float time;
         public float length = 1f;
-        public float speed = 1f;
         public bool enabled;
         public WrapMode wrapMode;
 
@@ -179,7 +178,7 @@ namespace UnityEngine
             {
                 if (!s.enabled)
                     continue;
-                s.time += deltaTime * s.speed;
+                s.time += deltaTime;
                 if (s.time >= s.length)
                 {
                     if (s.wrapMode == WrapMode.Once)

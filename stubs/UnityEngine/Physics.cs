@@ -22,16 +22,15 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
-        public float mass = 1f;
 
         public void AddForce(Vector3 force)
         {
-            velocity += force / mass;
+            velocity += force;
         }
 
         public void AddTorque(Vector3 torque)
         {
-            angularVelocity += torque / mass;
+            angularVelocity += torque;
         }
 
         // Pushes away from the centre, weaker with distance and lifted by upwardsModifier.
