@@ -99,7 +99,7 @@ public class Line
         for (int i = 0; i < NodeList.Count; i++)
         {
             // Only nodes lying on the same side as that end (positive dot product) and nearer than
-            // it can replace it.
+            // the closest so far replace it.
             if (Vector3.Dot(NodeList[tMinNodeIndex] - CurPos, NodeList[i] - CurPos) > 0 && Vector3.Distance(CurPos, NodeList[i]) < tMaxDistance)
             {
                 tMaxDistance = Vector3.Distance(CurPos, NodeList[i]);
