@@ -298,4 +298,58 @@ public class HuntTests : GameTest
         Assert.Equal(190, d[0]._status.hp);
         Assert.Equal(200, d[1]._status.hp);
     }
+
+    [Fact]
+    public void BarrelBlastSendsTheHurtDinosaurAfterThePlayer()
+    {
+        GameManager game = Scenes.Hunt();
+        Animal dino = Spawned();
+        dino.transform.position = new Vector3(20, 0, 20);
+        ExplosiveStatus barrel = Scenes.Make<SphereCollider>("Barrel", null, new Vector3(21.5f, 0, 20)).gameObject.AddComponent<ExplosiveStatus>();
+        barrel.ExplosionDamege = 40;
+        barrel.ApplyDamage();
+        Assert.Equal(160, dino._status.hp);
+        Assert.Equal(new[] { "Behited", "Shout", "Chase", "Attack" }, Track(dino, 15f, () => game.RevivePanel.activeSelf).Take(4));
+        Assert.True(game.RevivePanel.activeSelf);
+    }
+
+    [Fact]
+    public void ArmedCivilianFightsBackUnarmedOneFlees()
+    {
+        Scenes.Hunt();
+        Animal dino = Spawned();
+        Person timid = Civilian("Timid");
+        timid._status._haveGun = true;
+        timid._status._hitRate = 100;
+        timid._status._damage = 10;
+        dino.transform.position = new Vector3(4, 0, 14);
+        Host.Frame();
+        Assert.Equal("Fightback", State(timid));
+        Assert.Equal("Escape", State(Civilian("Brave")));
+        Host.Run(0.25f);
+        Assert.Equal(190, dino._status.hp);
+    }
+
+    [Fact]
+    public void HealthBarSharesTheSpawnersHp()
+    {
+        GameManager game = Scenes.Hunt();
+        GameObject.Find("DinosaurSpawn").GetComponent<DinosaurSpawn>().hp = 150;
+        Animal dino = Spawned();
+        dino._status.ApplyDamage(30, Region.Body, game.player);
+        Assert.Equal(0.8f, dino._status._slider.value, 3);
+    }
+
+    [Fact]
+    public void NoReviveOnceTheLevelIsWonOrOver()
+    {
+        foreach (Action<GameManager> end in new Action<GameManager>[] { g => g.KillEnemy(10), g => g.GameOver() })
+        {
+            GameManager game = Scenes.Hunt();
+            end(game);
+            game.HurtPlayer(200);
+            Assert.False(game.RevivePanel.activeSelf);
+            Assert.True(game.OverPanel.activeSelf);
+        }
+    }
 }

@@ -10,10 +10,10 @@ public class BaseStatus : MonoBehaviour {
 
     public float DestroyTime = 3.0f;
     // Use this for initialization
-    void Awake()
+    void Start()
     {
-        // The starting hp is recorded as the maximum for health bar ratios, so hp must be set
-        // before Awake runs.
+        // The starting hp is recorded as the maximum for health bar ratios in Start, after a
+        // spawner has set hp.
         totalhp = hp;
     }
 

@@ -25,7 +25,8 @@ public class ExplosiveStatus : ObjectStatus {
     public override void Explosion()
     {
         // Every collider in range takes full damage regardless of distance, including colliders on
-        // this object itself. An object with several colliders is hit once per collider.
+        // this object itself. An object with several colliders is hit once per collider. The blast
+        // has no attacker, so the hitter is null.
         Collider[] cols = Physics.OverlapSphere(transform.position, ExplosionRange);
         
         for(int i = 0 ; i < cols.Length ; i++)
@@ -36,7 +37,7 @@ public class ExplosiveStatus : ObjectStatus {
 
             BaseStatus tempStatus;
             if (tempStatus = cols[i].GetComponent<BaseStatus>())
-                tempStatus.ApplyDamage(ExplosionDamege, AS_BulletHiter.BodyRegion.Body,gameObject);
+                tempStatus.ApplyDamage(ExplosionDamege, AS_BulletHiter.BodyRegion.Body,null);
         }
         base.Explosion();
     }

@@ -134,8 +134,15 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Once the level is won or over, no revive is offered.
+	/// </summary>
 	public void ShowFree()
 	{
+		if (this.nextLevel || this.gameOver)
+		{
+			return;
+		}
 		this.IsGamePause = true;
 		Time.timeScale = 0f;
 		Global.isContinue = false;

@@ -38,7 +38,8 @@ namespace States
         StateWithEventMap.StateAction action;
         /// <summary>
         /// Shouts and records the enemy only the first time (hasShout). Later calls only choose
-        /// between Afraid and Escape. evt.obj is null when a fleeing person triggered it.
+        /// between Fightback (armed), Afraid and Escape. evt.obj is null when a fleeing person
+        /// triggered it.
         /// </summary>
         string EnemyCome(StateEvent evt)
         {
@@ -56,6 +57,8 @@ namespace States
                 }
                 _status.hasShout = true;
             }
+            if (_status._haveGun)
+                return "Fightback";
             if (_status._courage <= 30)
                 return "Afraid";
             return "Escape";
@@ -128,6 +131,8 @@ namespace States
                     _enemies.Add((evt.obj as Animal).gameObject);
                 }
             }
+            if (_status._haveGun)
+                return "Fightback";
             if (_status._courage <= 30)
                 return "Afraid";
             return "Escape";
