@@ -161,6 +161,13 @@ public static class Program
         npcs.npcs.Find(n => n.name.StartsWith("Guard1")).gameObject.SendMessage("OnTriggerEnter", bullet.AddComponent<SphereCollider>());
         Run(3f);
         Show("player HP " + game.curHP + ", hurt effect " + game.GamePlane.HurtEffect.activeSelf);
+        // The bullet kit's shots kill the target and one guard.
+        npcs.npcs.Find(n => n.name.StartsWith("Target")).Dead();
+        npcs.npcs.Find(n => n.name.StartsWith("Guard1")).Dead();
+        Run(1f);
+        OverPanelInit over = game.OverPanel.GetComponent<OverPanelInit>();
+        Show("kills " + game.KillEnemyNum + ", score " + game._CurScore);
+        Show("over panel: " + Active(over._successful, over._fail, over.Home, over.Next) + ", coins " + over._coins.text);
     }
 
     static void Sdk()

@@ -87,6 +87,7 @@ public class NpcTests : GameTest
         GameManager game = GameManager.instance;
         PlayerPrefs.SetInt("Coin", 1000);
         BaseNPC target = Npc("Target"), wanderer = Npc("Wanderer"), guard = Npc("Guard1");
+        game.LevelDatas.Missions[0].KillEnemy = 2;
         guard.Dead();
         RunUntil(() => game.RevivePanel.activeSelf);
         Assert.NotEqual(wanderer.SpawnPos, wanderer.transform.position);
@@ -188,5 +189,51 @@ public class NpcTests : GameTest
         Global.gunshooted = true;
         NpcContainer npcs = Swat();
         Assert.Empty(npcs.npcs);
+    }
+
+    [Fact]
+    public void WalkingNpcHitByABulletRunsAlongItsLine()
+    {
+        Swat();
+        BaseNPC target = Npc("Target");
+        RunUntil(() => target.state == BaseNPC.NPCState.Walk, 5f);
+        Shoot(target, "Bullet");
+        Host.Frame();
+        Assert.Equal(BaseNPC.NPCState.Observe, target.state);
+        float x = target.transform.position.x;
+        Host.Run(0.5f);
+        Assert.True(target.transform.position.x - x > 1.5f);
+    }
+
+    [Fact]
+    public void AlertedWandererStaysInItsWanderArea()
+    {
+        Swat();
+        BaseNPC wanderer = Npc("Wanderer");
+        for (int i = 0; i < 2; i++)
+        {
+            Shoot(wanderer, "Bullet");
+            Host.Frame();
+            Assert.Equal(BaseNPC.NPCState.Observe, wanderer.state);
+            RunUntil(() => wanderer.state != BaseNPC.NPCState.Observe, 10f);
+        }
+        Vector3 away = wanderer.transform.position - wanderer.SpawnPos;
+        Assert.InRange(away.x, -3f, 3f);
+        Assert.InRange(away.z, -3f, 3f);
+    }
+
+    [Fact]
+    public void KilledEnemiesCountOnTheHudAndWinTheMission()
+    {
+        Swat();
+        GameManager game = GameManager.instance;
+        game.LevelDatas.Missions[0].KillEnemy = 2;
+        Npc("Guard1").Dead();
+        Assert.False(game.OverPanel.activeSelf);
+        Npc("Target").Dead();
+        Host.Frame();
+        Assert.StartsWith("2/", game.GamePlane.EnemyNumLabel.text);
+        Assert.Equal("200", game.GamePlane.txt_Score.text);
+        Assert.True(game.OverPanel.GetComponent<OverPanelInit>()._successful.activeSelf);
     }
 }

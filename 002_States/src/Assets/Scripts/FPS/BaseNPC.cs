@@ -91,13 +91,14 @@ namespace Assets.Scripts.FPS
                 case NPCState.Walk:
                     line.Resume();
                     thinkTime = Random.Range(200, 400);
-                    if (type == NPCType.MoveAround)
-                    {
-                        // A new wander point near the spawn, also after bumping into something.
-                        targetPosition = SpawnPos + new Vector3(Random.Range(-3f, 3f), 0, Random.Range(-3f, 3f));
-                        hitSomething = false;
-                    }
                     break;
+            }
+            if (type == NPCType.MoveAround && (to == NPCState.Walk || to == NPCState.Observe))
+            {
+                // A new wander point near the spawn, also after bumping into something or when
+                // alerted.
+                targetPosition = SpawnPos + new Vector3(Random.Range(-3f, 3f), 0, Random.Range(-3f, 3f));
+                hitSomething = false;
             }
         }
 
@@ -111,7 +112,11 @@ namespace Assets.Scripts.FPS
                         ChangeIdleState();
                     break;
                 case NPCState.Walk:
-                    Walk();
+                    // A pending response is taken while walking too, as in Idle.
+                    if (hasResponse)
+                        ChangeIdleState();
+                    else
+                        Walk();
                     break;
                 case NPCState.Observe:
                     ChangeObserveState();

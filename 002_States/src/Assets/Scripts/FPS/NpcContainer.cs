@@ -31,6 +31,8 @@ namespace Assets.Scripts.FPS
 
         internal void KillEnemy(int score, bool isTarget)
         {
+            GameManager.instance._CurScore += score;
+            GameManager.instance.KillEnemy(score);
         }
 
         internal void KillHostage(BaseNPC baseNPC)
