@@ -331,6 +331,18 @@ public class HuntTests : GameTest
     }
 
     [Fact]
+    public void ArmedCivilianAlertedOnlyByAFleeingOneFlees()
+    {
+        Scenes.Hunt();
+        Scenes.Civilian("Far", "Idle", 80, new Vector3(22, 0, -4));
+        Animal dino = Spawned();
+        Civilian("Far")._status._haveGun = true;
+        dino.transform.position = new Vector3(0, 0, 12);
+        Host.Run(0.1f);
+        Assert.Equal("Escape", State(Civilian("Far")));
+    }
+
+    [Fact]
     public void HealthBarSharesTheSpawnersHp()
     {
         GameManager game = Scenes.Hunt();

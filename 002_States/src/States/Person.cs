@@ -38,8 +38,8 @@ namespace States
         StateWithEventMap.StateAction action;
         /// <summary>
         /// Shouts and records the enemy only the first time (hasShout). Later calls only choose
-        /// between Fightback (armed), Afraid and Escape. evt.obj is null when a fleeing person
-        /// triggered it.
+        /// between Fightback (armed, with an enemy listed), Afraid and Escape. evt.obj is null when
+        /// a fleeing person triggered it.
         /// </summary>
         string EnemyCome(StateEvent evt)
         {
@@ -57,7 +57,7 @@ namespace States
                 }
                 _status.hasShout = true;
             }
-            if (_status._haveGun)
+            if (_status._haveGun && _enemies.Count > 0)
                 return "Fightback";
             if (_status._courage <= 30)
                 return "Afraid";
@@ -131,7 +131,7 @@ namespace States
                     _enemies.Add((evt.obj as Animal).gameObject);
                 }
             }
-            if (_status._haveGun)
+            if (_status._haveGun && _enemies.Count > 0)
                 return "Fightback";
             if (_status._courage <= 30)
                 return "Afraid";
