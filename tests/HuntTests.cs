@@ -267,6 +267,21 @@ public class HuntTests : GameTest
     }
 
     [Fact]
+    public void WaitingDinosaurOutOfReachChasesAgainAndHearsItsTargetDie()
+    {
+        GameManager game = Scenes.Hunt();
+        Animal dino = Spawned();
+        AIContainer.Instance.BroadCastToEnemies(new StateEvent { msg = States.EventType.EnemyCall });
+        dino._status._timer = -10f;
+        dino._fsm.TranslateState("Wait");
+        Host.Frame();
+        Assert.Equal("Chase", State(dino));
+        Assert.Equal(100, game.curHP);
+        dino._fsm.PostEvent(new StateEvent { msg = States.EventType.TargetDead, obj = game.player });
+        Assert.Equal("Walk", State(dino));
+    }
+
+    [Fact]
     public void AttackingDinosaurHearsGameWinAndGameOver()
     {
         foreach ((Action<GameManager> end, string state) in new (Action<GameManager>, string)[] { (g => g.GameOver(), "Walk"), (g => g.KillEnemy(10), "Idle") })

@@ -88,6 +88,9 @@ public class LineTests : GameTest
             line.MoveToNextNode();
         }
         Assert.Equal(2, line.NextNode);
+        Scenes.Make<SphereCollider>("Hill", null, new Vector3(2, 0, 7)).radius = 4f;
+        line.GetClosestEndNode(new Vector3(2, 0, 12));
+        Assert.Equal(4, line.NextNode);
     }
 
     [Fact]

@@ -35,12 +35,19 @@ public class MenuTests : GameTest
         Assert.False(menu.gift.enabled);
         Assert.Equal(0, PlayerPrefs.GetInt("Gift", 1));
         Assert.Equal(Global.GiftTitle, Object.FindObjectOfType<MessageBox>().title.text);
+        // An ad still without reward when the menu goes calls nothing on it.
+        menu.FreeCoin();
+        Object.Destroy(menu.gameObject);
+        Host.Frame();
+        Assert.Contains("GetRewardAdSuccessEvent Length = 0", Log(() => Device("GetRewardAdSuccess", "1")));
     }
 
     [Fact]
     public void GetCoinDialogPaysForAnAdOrReplaysTheGunShop()
     {
         StartHunt menu = Scenes.Menu();
+        // The gift's ad gave no reward: it does not pay with the coin ad.
+        menu.OnGiftClick();
         menu.GetCoin();
         Click(Button("FreeCoin"));
         Host.Frame();
@@ -48,6 +55,7 @@ public class MenuTests : GameTest
         Device("GetRewardAdSuccess", "1");
         Assert.Equal(200, PlayerPrefs.GetInt("Coin"));
         Assert.Equal("200", menu._coinsLbl.text);
+        Assert.True(menu.gift.enabled);
         Assert.Null(Application.loadedLevelName);
         menu.GetCoin();
         Click(Button("Replay"));

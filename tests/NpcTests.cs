@@ -52,6 +52,11 @@ public class NpcTests : GameTest
         Assert.Null(Npc("Guard1").transform.Find("Arrow(Clone)"));
         Assert.Equal(new Vector3(-10, 0, 20), Npc("Idler").transform.position);
         Assert.All(npcs.npcs, n => Assert.Equal(BaseNPC.NPCState.Idle, n.state));
+        Scenes.Spawner("Hostage", BaseNPC.NPCType.Hostage, Line.Mode.Loop, 20, 22).SpawnOnce = false;
+        Host.Run(3f);
+        Assert.Equal(7, npcs.npcs.Count);
+        Assert.Same(npcs.hostage, Npc("Hostage"));
+        Assert.Equal(BaseNPC.NPCState.Idle, npcs.hostage.state);
     }
 
     [Fact]

@@ -162,16 +162,13 @@ public class PanelTests : GameTest
     }
 
     [Fact]
-    public void CancelEndsTheGameUnlessContinuing()
+    public void CancelEndsTheGameEvenAfterAnAdWithoutReward()
     {
         GameManager game = Scenes.Hunt();
         Host.Frame();
         game.ShowFree();
         ShowFreeRevive revive = Revive(game);
         Click(revive._btn_FreeView);
-        Click(revive._btn_Cancle);
-        Assert.False(game.RevivePanel.activeSelf || game.OverPanel.activeSelf || game.gameOver);
-        game.ShowFree();
         Click(revive._btn_Cancle);
         Assert.False(game.RevivePanel.activeSelf || Over(game)._successful.activeSelf);
         Assert.True(game.OverPanel.activeSelf && game.gameOver && Over(game)._fail.activeSelf);

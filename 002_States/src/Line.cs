@@ -123,8 +123,8 @@ public class Line
             direction = 1;
         }
         // Steps inward from the nearer end until a node is reachable without a physics hit; if
-        // every node is blocked the index runs past the list.
-        while (Physics.Raycast(pos, NodeList[index] - pos, Vector3.Distance(pos, NodeList[index])))
+        // every node is blocked it stops at the far end.
+        while (index != (direction > 0 ? NodeList.Count - 1 : 0) && Physics.Raycast(pos, NodeList[index] - pos, Vector3.Distance(pos, NodeList[index])))
         {
             index += direction;
         }

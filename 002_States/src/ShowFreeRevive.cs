@@ -72,13 +72,15 @@ public class ShowFreeRevive : MonoBehaviour
 	}
 
 	/// <summary>
-	/// All reasons are cleared so that the next showing displays only one.
+	/// All reasons are cleared so that the next showing displays only one, and an ad that gave no
+	/// reward leaves no handler behind.
 	/// </summary>
 	private void OnDisable()
 	{
 		this._timeout.SetActive(false);
 		this._dead.SetActive(false);
 		this._populacedead.SetActive(false);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 	}
 
 	private void Cost(GameObject go)
@@ -101,8 +103,6 @@ public class ShowFreeRevive : MonoBehaviour
 
 	public void Show(GameObject go)
 	{
-		// Set before the ad result is known, so Cancel skips GameOver from here on.
-		Global.isContinue = true;
 		// Removing the handler before adding it keeps exactly one subscription across repeated
 		// clicks.
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
@@ -114,6 +114,9 @@ public class ShowFreeRevive : MonoBehaviour
 	{
 		// Unsubscribed on the first reward, so one ad revives only once.
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
+		// Set only once the ad has rewarded, as Cost does once paid; Cancel after an ad without
+		// reward still ends the game.
+		Global.isContinue = true;
 		this.IsFreeRevived = true;
 		GameManager.instance.FreeRevive();
 	}

@@ -103,7 +103,9 @@ public class StartHunt : MonoBehaviour
 
 	public void OnGiftClick()
 	{
-		// Removing the handler before adding it keeps one subscription no matter how many clicks.
+		// Removing the handler before adding it keeps one subscription no matter how many clicks;
+		// the coin ad's handler goes too, so an earlier ad without reward does not pay here.
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
 		RiseSdkListener.GetRewardAdSuccessEvent += new Action<int>(this.GetFreeCoin1);
 		RiseSdk.Instance.ShowRewardAd();
@@ -137,7 +139,8 @@ public class StartHunt : MonoBehaviour
 	public void FreeCoin()
 	{
 		// Same remove-then-add pattern, with a separate handler so this ad pays 200 rather than
-		// 2000.
+		// 2000; the gift's handler goes too.
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 		RiseSdkListener.GetRewardAdSuccessEvent += new Action<int>(this.GetFreeCoin);
 		RiseSdk.Instance.ShowRewardAd();
@@ -148,5 +151,12 @@ public class StartHunt : MonoBehaviour
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin", 0) + 200);
 		this._coinsLbl.text = PlayerPrefs.GetInt("Coin", 0).ToString();
+	}
+
+	// An ad still without reward when the menu goes calls nothing on it later.
+	private void OnDestroy()
+	{
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 	}
 }

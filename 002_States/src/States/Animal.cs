@@ -211,8 +211,8 @@ namespace States
         }
 
         /// <summary>
-        /// Several transitions can fire in one update. Attack is checked last, so when both
-        /// conditions hold it overrides Chase.
+        /// A target out of reach is chased; only one in reach is attacked once the interval has
+        /// passed.
         /// </summary>
         protected virtual void UpdateWait()
         {
@@ -224,10 +224,9 @@ namespace States
 
             if (Vector3.Distance(transform.position, _target.transform.position) > _status._attackRange)
                 _fsm.TranslateState("Chase");
-
             // This fires once _attackInternal seconds have passed since the last attack began, for
             // example a start at 10.0 s with a 3 s interval allows the next attack after 13.0 s.
-            if (_status._timer + _status._attackInternal < Time.time)
+            else if (_status._timer + _status._attackInternal < Time.time)
                 _fsm.TranslateState("Attack");
         }
 
@@ -350,8 +349,7 @@ namespace States
                 UpdateChase();
             };
             // Chase also listens for its target disappearing or dying and for a game win. These
-            // handlers sit on the state itself, so RemoveAllEvents in OverChase may clear them
-            // too.
+            // handlers sit on the state itself, so OverChase puts them back after RemoveAllEvents.
             action = new StateWithEventMap.StateAction(TargetDisappear);
             _state.addAction(EventType.TargetDisappear, action);
             action = new StateWithEventMap.StateAction(TargetDead);
@@ -371,6 +369,12 @@ namespace States
         {
             _interaction.StartNewRequest();
             RemoveEvents();
+            action = new StateWithEventMap.StateAction(TargetDisappear);
+            _fsm._curState.addAction(EventType.TargetDisappear, action);
+            action = new StateWithEventMap.StateAction(TargetDead);
+            _fsm._curState.addAction(EventType.TargetDead, action);
+            action = new StateWithEventMap.StateAction(GameWin);
+            _fsm._curState.addAction(EventType.GameWin, action);
         }
 
         protected virtual void StartChase()
@@ -456,9 +460,9 @@ namespace States
         {
             _animation.wrapMode = WrapMode.Once;
             // With an _attack array of length n, the index cycles through 1 to n-1 and never uses
-            // slot 0. For n = 9: 8 gives 9 % 8 + 1 = 2. A length of 1 divides by zero.
+            // slot 0. For n = 9: 8 gives 8 % 8 + 1 = 1. A length of 1 divides by zero.
             index++;
-            index = index % (_status._attack.Length - 1) + 1;
+            index = (index - 1) % (_status._attack.Length - 1) + 1;
             _animation.Stop();
             _animation.CrossFade("Attack" + _status._attack[index], 0.1f, PlayMode.StopAll);
             Rasterize(true);
@@ -559,9 +563,9 @@ namespace States
 
         protected virtual void UpdateShout()
         {
-            // The state is left near the end of the roar, at 90 %, because a clip that plays once
-            // stops advancing when it finishes.
-            if (_animation["Roar"].normalizedTime > 0.9f)
+            // The state is left near the end of the roar, at 90 %, or once the clip has stopped,
+            // because a clip that plays once rewinds when it finishes.
+            if (_animation["Roar"].normalizedTime > 0.9f || !_animation.IsPlaying("Roar"))
             {
                 if (_target != null)
                     _fsm.TranslateState("Chase");

@@ -84,7 +84,7 @@ namespace States
 
         private Vector3 ChooseRandomDestination()
         {
-            int randomIndex = UnityEngine.Random.Range(0, m_pathGrid.NumberOfCells - 1);
+            int randomIndex = UnityEngine.Random.Range(0, m_pathGrid.NumberOfCells);
             Vector3 randomDestination = m_pathGrid.GetCellCenter(randomIndex);
             return randomDestination;
         }

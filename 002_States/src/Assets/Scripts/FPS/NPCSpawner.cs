@@ -59,8 +59,9 @@ namespace Assets.Scripts.FPS
                     Base = npc.AddComponent<MoveAroundNpc>();
                     break;
                 case BaseNPC.NPCType.Hostage:
-                    // Hostage type adds no NPC component, so Base is still null here and the rest
-                    // of setup is skipped.
+                    // A hostage stands still as an idle NPC and is also kept as the container's
+                    // hostage.
+                    Base = npc.AddComponent<IdleNPC>();
                     NpcContainer.Instance.hostage = Base;
                     break;
             }
