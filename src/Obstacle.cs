@@ -4,11 +4,11 @@ using UnityEngine;
 /// Has no behaviour beyond caching its Rigidbody in Awake.
 /// </summary>
 public class Obstacle : MonoBehaviour {
-    private Rigidbody rgb;
+    private Rigidbody rgd;
     //是否可以爆破
     public bool CanExplosion;
     void Awake()
     {
-        rgb = GetComponent<Rigidbody>();
+        rgd = GetComponent<Rigidbody>();
     }
 }

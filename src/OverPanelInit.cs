@@ -70,14 +70,14 @@ public class OverPanelInit : MonoBehaviour
 	private void SetUI()
 	{
 		// Example: 3 headshots with a HeadshotScore of 50 gives 150.
-		int num = GameManager.instance.headShotNum * Global.HeadshotScore;
-		int coinsByLevel = this.GetCoinsByLevel(num);
+		int headshotBonus = GameManager.instance.headShotNum * Global.HeadshotScore;
+		int coinsByLevel = this.GetCoinsByLevel(headshotBonus);
 		this._missionBonus.text = coinsByLevel.ToString();
-		this._headshotBonus.text = num.ToString();
-		this._totalCoin.text = (num + coinsByLevel).ToString();
+		this._headshotBonus.text = headshotBonus.ToString();
+		this._totalCoin.text = (headshotBonus + coinsByLevel).ToString();
 		// The balance is credited every time this runs, so each enable after a win adds the reward
 		// again.
-		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin", 0) + (num + coinsByLevel));
+		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin", 0) + (headshotBonus + coinsByLevel));
 		this._coins.text = PlayerPrefs.GetInt("Coin", 0).ToString();
 	}
 

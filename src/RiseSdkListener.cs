@@ -98,7 +98,7 @@ public class RiseSdkListener : MonoBehaviour
 	/// <summary>
 	/// Parses an int and returns 0 on any parse error, logging the message.
 	/// </summary>
-	private static int pauseInt(string data){
+	private static int parseInt(string data){
 		int ret = 0;
 		try{
 		    ret =int.Parse(data);
@@ -163,7 +163,7 @@ public class RiseSdkListener : MonoBehaviour
 		Debug.Log("GetRewardAdSuccess + " + data);
 		// A payload that does not parse becomes reward id 0 instead of throwing, so a listener
 		// cannot tell a real id 0 from bad input.
-		int rewardID = pauseInt(data);
+		int rewardID = parseInt(data);
 		// Unlike the other handlers, this one checks for subscribers first, so a reward with no
 		// listener is logged instead of throwing.
 		if (GetRewardAdSuccessEvent != null && GetRewardAdSuccessEvent.GetInvocationList().Length > 0) {

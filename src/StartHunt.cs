@@ -46,7 +46,7 @@ public class StartHunt : MonoBehaviour
 			_commonUIManager.ReMoveMessageBox();
 		}
 		_coinsLbl.text = PlayerPrefs.GetInt("Coin", 0).ToString();
-		// Gift defaults to 1, so the gift stays claimable until GetFreeCoin1 stores 0.
+		// Gift defaults to 1, so the gift stays claimable until GetGiftCoin stores 0.
 		if (PlayerPrefs.GetInt("Gift", 1) == 1)
 		{
 			gift.enabled = true;
@@ -77,7 +77,7 @@ public class StartHunt : MonoBehaviour
 			this.frames = 0;
 		}
 		// Accessing .material gives this renderer its own material instance.
-		this.render.material.SetFloat("_uvadd", (float)this.frames / (float)Global.flowRate);
+		this.render.material.SetFloat("_uvadd", (float)this.frames / Global.flowRate);
 		this.frames++;
 	}
 
@@ -106,14 +106,14 @@ public class StartHunt : MonoBehaviour
 		// Removing the handler before adding it keeps one subscription no matter how many clicks;
 		// the coin ad's handler goes too, so an earlier ad without reward does not pay here.
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
-		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
-		RiseSdkListener.GetRewardAdSuccessEvent += new Action<int>(this.GetFreeCoin1);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetGiftCoin);
+		RiseSdkListener.GetRewardAdSuccessEvent += new Action<int>(this.GetGiftCoin);
 		RiseSdk.Instance.ShowRewardAd();
 	}
 
-	private void GetFreeCoin1(int obj)
+	private void GetGiftCoin(int obj)
 	{
-		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetGiftCoin);
 		// The gift pays 2000 once. The ad offered through the GetCoin dialog pays 200 each time.
 		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin", 0) + 2000);
 		this._coinsLbl.text = PlayerPrefs.GetInt("Coin", 0).ToString();
@@ -140,7 +140,7 @@ public class StartHunt : MonoBehaviour
 	{
 		// Same remove-then-add pattern, with a separate handler so this ad pays 200 rather than
 		// 2000; the gift's handler goes too.
-		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetGiftCoin);
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 		RiseSdkListener.GetRewardAdSuccessEvent += new Action<int>(this.GetFreeCoin);
 		RiseSdk.Instance.ShowRewardAd();
@@ -156,7 +156,7 @@ public class StartHunt : MonoBehaviour
 	// An ad still without reward when the menu goes calls nothing on it later.
 	private void OnDestroy()
 	{
-		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin1);
+		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetGiftCoin);
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 	}
 }

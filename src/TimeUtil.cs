@@ -15,7 +15,7 @@ public class TimeUtil
 	/// </summary>
 	public static string FormatMilliSecondsToString(int time, int milliSecondsDigitNum = 2, bool isShowHour = false)
 	{
-		int num = time / 1000;
+		int sec = time / 1000;
 		int mSec = time % 1000;
 		string result;
 		// One digit shows tenths without padding. Any count other than 1 or 2 shows three
@@ -23,37 +23,37 @@ public class TimeUtil
 		if (milliSecondsDigitNum == 1)
 		{
 			mSec = mSec / 100;
-			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(num, isShowHour), mSec);
+			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(sec, isShowHour), mSec);
 		}
 		else if (milliSecondsDigitNum == 2)
 		{
 			mSec = mSec / 10;
-			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(num, isShowHour), (mSec >= 10) ? mSec.ToString() : ("0" + mSec));
+			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(sec, isShowHour), (mSec >= 10) ? mSec.ToString() : (TimeUtil.ZERO + mSec));
 		}
 		else
 		{
-			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(num, isShowHour), (mSec >= 10) ? ((mSec >= 100) ? mSec.ToString() : ("0" + mSec)) : ("00" + mSec));
+			result = string.Format("{0}:{1}", TimeUtil.FormatSecondToString(sec, isShowHour), (mSec >= 10) ? ((mSec >= 100) ? mSec.ToString() : (TimeUtil.ZERO + mSec)) : (TimeUtil.DOUBLE_ZERO + mSec));
 		}
 		return result;
 	}
 
 	public static string FormatSecondToString(int seconds, bool isShowHour = true)
 	{
-		int num = seconds / 60;
-		int num2 = seconds - num * 60;
+		int min = seconds / 60;
+		int sec = seconds - min * 60;
 		string result = string.Empty;
 		// Under an hour the format is "MM : SS". At an hour or more with isShowHour false, the
 		// result is the empty string.
-		if (num < 60)
+		if (min < 60)
 		{
-			result = string.Format("{0} : {1}", (num >= 10) ? num.ToString() : ("0" + num), (num2 >= 10) ? num2.ToString() : ("0" + num2));
+			result = string.Format("{0} : {1}", (min >= 10) ? min.ToString() : (TimeUtil.ZERO + min), (sec >= 10) ? sec.ToString() : (TimeUtil.ZERO + sec));
 		}
 		else if (isShowHour)
 		{
 			// Example: 3725 seconds gives "1 : 02 : 05"; hours are not padded.
-			int num3 = seconds / 3600;
-			num -= num3 * 60;
-			result = string.Format("{0} : {1} : {2}", num3, (num >= 10) ? num.ToString() : ("0" + num), (num2 >= 10) ? num2.ToString() : ("0" + num2));
+			int hour = seconds / 3600;
+			min -= hour * 60;
+			result = string.Format("{0} : {1} : {2}", hour, (min >= 10) ? min.ToString() : (TimeUtil.ZERO + min), (sec >= 10) ? sec.ToString() : (TimeUtil.ZERO + sec));
 		}
 		return result;
 	}

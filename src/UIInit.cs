@@ -85,14 +85,14 @@ public class UIInit : MonoBehaviour
 		{
 		case GameManager.GameMode.Level:
 		{
-			// num counts the rows shown. Each shown row sits 70 units below the previous one, so
+			// rows counts the rows shown. Each shown row sits 70 units below the previous one, so
 			// hidden rows leave no gap. For example, with no enemy target the car row is at 0 and
 			// the score row at -70.
-			int num = 0;
+			int rows = 0;
 			if (GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].KillEnemy > 0)
 			{
-				this.EnemyTransform.localPosition = -70 * num * Vector3.up;
-				num++;
+				this.EnemyTransform.localPosition = -70 * rows * Vector3.up;
+				rows++;
 				this.EnemyNumSuffix = "/" + GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].KillEnemy;
 			}
 			else
@@ -101,8 +101,8 @@ public class UIInit : MonoBehaviour
 			}
 			if (GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].ShootCar > 0)
 			{
-				this.CarTransform.localPosition = -70 * num * Vector3.up;
-				num++;
+				this.CarTransform.localPosition = -70 * rows * Vector3.up;
+				rows++;
 				this.CarNumSuffix = "/" + GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].ShootCar;
 			}
 			else
@@ -111,8 +111,8 @@ public class UIInit : MonoBehaviour
 			}
 			if (GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].GetScore > 0)
 			{
-				this.ScoreTransform.localPosition = -70 * num * Vector3.up;
-				num++;
+				this.ScoreTransform.localPosition = -70 * rows * Vector3.up;
+				rows++;
 				this.ScoreNumSuffix = "/" + GameManager.instance.LevelDatas.Missions[GameManager.instance.curLevel].GetScore;
 			}
 			else
@@ -140,13 +140,13 @@ public class UIInit : MonoBehaviour
 	/// </summary>
 	private void InitSAndC()
 	{
-		int num = 0;
+		int rows = 0;
 		this.EnemyNumSuffix = (this.CarNumSuffix = (this.ScoreNumSuffix = string.Empty));
-		this.EnemyTransform.localPosition = -70 * num * Vector3.up;
-		num++;
-		this.ScoreTransform.localPosition = -70 * num * Vector3.up;
-		num++;
-		this.CarTransform.localPosition = -70 * num * Vector3.up;
+		this.EnemyTransform.localPosition = -70 * rows * Vector3.up;
+		rows++;
+		this.ScoreTransform.localPosition = -70 * rows * Vector3.up;
+		rows++;
+		this.CarTransform.localPosition = -70 * rows * Vector3.up;
 	}
 
 	public void GetHurt()
@@ -166,16 +166,16 @@ public class UIInit : MonoBehaviour
 	public float SetValue()
 	{
 		// Maps the slider's 0..1 to 1..zoom. For example, zoom 8 with value 0.5 gives 4.5.
-		float num = this.zoomSlider.value * (float)(Global.CurWeapon.zoom - 1) + 1f;
+		float curZoom = this.zoomSlider.value * (Global.CurWeapon.zoom - 1) + 1f;
 		// The clamp applies only once the integer part exceeds zoom.
-		if ((int)num > Global.CurWeapon.zoom)
+		if ((int)curZoom > Global.CurWeapon.zoom)
 		{
-			num = (float)Global.CurWeapon.zoom;
+			curZoom = Global.CurWeapon.zoom;
 		}
-		GameManager.instance.curZoom = num;
+		GameManager.instance.curZoom = curZoom;
 		// The label truncates to whole numbers; curZoom keeps the fraction.
-		this.zoomLbl.text = ((int)num).ToString() + "x";
-		return num;
+		this.zoomLbl.text = ((int)curZoom).ToString() + "x";
+		return curZoom;
 	}
 
 	public void EnemyCome()
