@@ -24,7 +24,7 @@ public class Move : MonoBehaviour
 		Move.isOnDrag = false;
 		// Chapter i stands at x = -(i-1)*ChapterOffset; for example x = -1000 with offset 800 gives 2.
 		Transform panel = this.chapterController.ChapterPanel.transform;
-		int index = Mathf.RoundToInt(-panel.localPosition.x / (float)Global.ChapterOffset) + 1;
+		int index = Mathf.RoundToInt(-panel.localPosition.x / Global.ChapterOffset) + 1;
 		Global.ChapterCurrentIndex = Mathf.Clamp(index, 1, panel.childCount);
 	}
 }

@@ -25,8 +25,8 @@ namespace States
             // PathManagerComponent.
             person.GetComponent<PathAgentComponent>().m_pathManager = transform.parent.Find("PathManager").GetComponent<PathManagerComponent>();
             Person p = null;
-            // startState must be Idle, Chat or Walk. Any other value leaves p null, and line 773
-            // then throws.
+            // startState must be Idle, Chat or Walk. Any other value leaves p null, and the lines
+            // after the switch then throw.
             switch (startState)
             {
                 case "Idle":
