@@ -696,8 +696,7 @@ namespace States
                 this.range = 1;
                 return;
             }
-            int temp = Random.Range(0, range.Count);
-            this.range = range[temp];
+            this.range = range[Random.Range(0, range.Count)];
         }
         #endregion
     }
