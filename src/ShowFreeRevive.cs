@@ -110,7 +110,7 @@ public class ShowFreeRevive : MonoBehaviour
 		RiseSdk.Instance.ShowRewardAd();
 	}
 
-	private void GetFreeCoin(int obj)
+	private void GetFreeCoin(int rewardID)
 	{
 		// Unsubscribed on the first reward, so one ad revives only once.
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);

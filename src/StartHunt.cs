@@ -111,7 +111,7 @@ public class StartHunt : MonoBehaviour
 		RiseSdk.Instance.ShowRewardAd();
 	}
 
-	private void GetGiftCoin(int obj)
+	private void GetGiftCoin(int rewardID)
 	{
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetGiftCoin);
 		// The gift pays 2000 once. The ad offered through the GetCoin dialog pays 200 each time.
@@ -146,7 +146,7 @@ public class StartHunt : MonoBehaviour
 		RiseSdk.Instance.ShowRewardAd();
 	}
 
-	private void GetFreeCoin(int obj)
+	private void GetFreeCoin(int rewardID)
 	{
 		RiseSdkListener.GetRewardAdSuccessEvent -= new Action<int>(this.GetFreeCoin);
 		PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin", 0) + 200);
